@@ -135,8 +135,8 @@ public class JobTests
     {
         Play("press tab, release tab");
         Assert.Null(Find("MaterialsWindow"));
-        Play("press tab, release tab, mouse 0 -4, press b, release b, mouse 10 0");
-        Assert.Equal((true, CursorLockMode.None, 0f), (Find("MaterialsWindow") != null, Cursor.lockState, Angles("Player").y));
+        Play("press tab, release tab, mouse 0 -4, press b, release b, click WheatFarm, press b, release b, mouse 10 0");
+        Assert.Equal((true, null, CursorLockMode.None, 0f), (Find("MaterialsWindow") != null, Find("BuildingCursor(Clone)"), Cursor.lockState, Angles("Player").y));
         Play("press escape, release escape");
         Assert.Equal((null, CursorLockMode.Locked), (Find("BuildingWindow"), Cursor.lockState));
         Play("press b, release b, click WheatFarm, press escape, release escape");
